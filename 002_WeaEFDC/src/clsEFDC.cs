@@ -107,7 +107,7 @@ namespace WeaEFDC
         }
 
 
-        bool GetDictionaryOfDatasets()
+        public bool GetDictionaryOfDatasets()
         {
             Debug.WriteLine("Entering GetDictionaryOfDatasets");
 
@@ -160,10 +160,8 @@ namespace WeaEFDC
                     // MinDate and MaxDate start at DateTime.MinValue, so the first test is always
                     // true and MinDate ends up as the latest begin date seen across datasets.
                     if ((DateTime.Compare(BegDate, MinDate)) >= 0) MinDate = BegDate;
-                    // Because MaxDate starts at DateTime.MinValue, this test is true only for an
-                    // end date at that value, so MaxDate keeps its starting value unless a series
-                    // ends there.
-                    if ((DateTime.Compare(EndDate, MaxDate)) <= 0) MaxDate = EndDate;
+                    // The first dataset sets MaxDate, which then keeps the earliest end date seen.
+                    if (MaxDate == DateTime.MinValue || (DateTime.Compare(EndDate, MaxDate)) <= 0) MaxDate = EndDate;
 
                     List<double> xy = new List<double> { Convert.ToDouble(Lon), Convert.ToDouble(Lat) };
                     double[] points = xy.ToArray();
