@@ -11,16 +11,12 @@ namespace Tests
 {
     public class EFDCTests
     {
-        // Shows the form as the start does, for the variables that the file holds, so that no
-        // variable lacks a station.
+        // Opens the form for the variables that the file holds, so that no variable lacks a station.
         static frmEFDC OpenForm(string wdmFile, params NCEIData.CPoint[] points)
         {
             frmEFDC fEFDC = new frmEFDC(Map(), wdmFile);
             fEFDC.EFDCVars = new List<string>() { "ATEM", "PREC" };
-            for (int i = 0; i < points.Length; i++)
-                fEFDC.dictPoints.Add((i + 1).ToString(), points[i]);
-            fEFDC.Show();
-            return fEFDC;
+            return Open(fEFDC, points);
         }
 
         [Fact]

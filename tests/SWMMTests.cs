@@ -12,16 +12,6 @@ namespace Tests
 {
     public class SWMMTests
     {
-        // Shows the form as the start does: it reads the WDM file when it opens.
-        static frmSWMM OpenForm(string wdmFile, params CPoint[] points)
-        {
-            frmSWMM fSWMM = new frmSWMM(Map(), wdmFile);
-            for (int i = 0; i < points.Length; i++)
-                fSWMM.dictPoints.Add((i + 1).ToString(), points[i]);
-            fSWMM.Show();
-            return fSWMM;
-        }
-
         [Fact]
         public void OpenKeepsHourlyPrecAndPevtAndSetsSharedPeriod()
         {
@@ -31,7 +21,7 @@ namespace Tests
                 Dataset(3, Macon, "PREC", "Day", "2014-01-01 00:00", "2020-06-30 23:00"),
                 Dataset(4, Macon, "ATEM", "Hour", "2015-01-01 00:00", "2022-12-31 23:00"));
 
-            using (frmSWMM fSWMM = OpenForm(wdmFile))
+            using (frmSWMM fSWMM = Open(new frmSWMM(Map(), wdmFile)))
             {
                 Assert.Equal(new[] { "PEVT", "PREC" }, fSWMM.dictGages.Keys.OrderBy(k => k));
                 Assert.Equal(new[] { 1 }, fSWMM.dictGages["PREC"].Keys);
@@ -53,7 +43,7 @@ namespace Tests
             foreach (string wdmFile in new[] { shortPeriod, notWDM, shortPeriod + ".missing" })
             {
                 // the status line says when ReadWDMFile returns false
-                using (frmSWMM fSWMM = OpenForm(wdmFile))
+                using (frmSWMM fSWMM = Open(new frmSWMM(Map(), wdmFile)))
                     Assert.StartsWith("Cannot read datasets of ", fSWMM.statuslbl.Text);
             }
         }
@@ -68,7 +58,7 @@ namespace Tests
                 Dataset(4, Atlanta, "PEVT", "Hour", "2015-01-01 00:00", "2020-12-31 23:00"),
                 Dataset(6, Macon, "PEVT", "Hour", "2015-01-01 00:00", "2020-12-31 23:00"));
 
-            using (frmSWMM fSWMM = OpenForm(wdmFile, NearAtlanta, NearMacon))
+            using (frmSWMM fSWMM = Open(new frmSWMM(Map(), wdmFile), NearAtlanta, NearMacon))
             {
                 DataTable MetTable = fSWMM.AssignStations();
 

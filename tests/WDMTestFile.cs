@@ -5,6 +5,7 @@ using System.Linq;
 using DotSpatial.Controls;
 using DotSpatial.Projections;
 using NCEIData;
+using WeaUtil;
 using Xunit;
 
 // Windows Forms under Mono: one test at a time.
@@ -21,6 +22,15 @@ namespace Tests
         public static readonly string[] Atlanta = { "ATLANTA", "33.63", "-84.44" }, Macon = { "MACON", "32.69", "-83.65" };
         public static readonly CPoint NearAtlanta = new CPoint() { X = -9394251.8, Y = 3995282.3 };
         public static readonly CPoint NearMacon = new CPoint() { X = -9309649.0, Y = 3874085.8 };
+
+        // Shows the form as the start does, with its points: it reads the WDM file when it opens.
+        public static T Open<T>(T form, params CPoint[] points) where T : frmSWMM
+        {
+            for (int i = 0; i < points.Length; i++)
+                form.dictPoints.Add((i + 1).ToString(), points[i]);
+            form.Show();
+            return form;
+        }
 
         public static IMap Map()
         {
