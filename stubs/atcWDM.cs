@@ -45,7 +45,6 @@ namespace atcWDM
             }
             catch (Exception)
             {
-                DataSets.Clear();
                 return false;
             }
             return true;

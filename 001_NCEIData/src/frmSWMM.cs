@@ -31,7 +31,7 @@ namespace WeaUtil
         private void frmSWMM_Load(object sender, EventArgs e)
         {
             if (!ReadWDMFile())
-                WriteStatus("Cannot read datasets of " + Path.GetFileName(WDMFile) + " that share at least one year!");
+                WriteStatus("Cannot read datasets of " + Path.GetFileName(WDMFile) + ", or they share less than a year!");
         }
 
         /// <summary>
