@@ -138,7 +138,10 @@ namespace NCEIData
             {
                 // if wdm file cannot be open, just exit
                 if (!GetDictionaryOfDatasets())
+                {
+                    Cursor.Current = Cursors.Default;
                     return false;
+                }
 
                 foreach (KeyValuePair<string, SortedDictionary<int, clsStation>> kv in dictGages)
                 {
@@ -161,6 +164,7 @@ namespace NCEIData
             }
             catch (Exception)
             {
+                Cursor.Current = Cursors.Default;
                 return false;
             }
 
@@ -216,6 +220,9 @@ namespace NCEIData
                     col10 = dsin.Attributes.GetValue("Time Unit").ToString().Trim();
 
                     int totalNumValue = (int)dsin.numValues;
+                    // A dataset with no values has no period: it is skipped.
+                    if (totalNumValue == 0)
+                        continue;
 
                     // Dates are OLE Automation values. The first and last entries give the dataset
                     // period, so they must be read before dsin.Clear() releases the values.

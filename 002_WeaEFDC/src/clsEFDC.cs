@@ -147,9 +147,9 @@ namespace WeaEFDC
                     TimeUnit = (ts.Attributes.GetValue("Time Unit", null)).ToString().Trim();
 
                     int k = (int)ts.numValues;
+                    // A dataset with no values has no period: it is skipped.
+                    if (k == 0) continue;
                     BegDate = DateTime.FromOADate(ts.Dates.Values[0]);
-                    // Index k - 1 assumes the series has at least one value; an empty dataset
-                    // throws here and the catch aborts the whole read.
                     EndDate = DateTime.FromOADate(ts.Dates.Values[k - 1]);
 
 
