@@ -184,7 +184,7 @@ namespace NCEIData
             int dsnumber;
             string stationname, constituent;
             string scenario;
-            string strlatitude, strlongitude, col10;
+            string strlatitude, strlongitude, timeunit;
 
             atcDataSourceWDM wdmds;
             
@@ -217,7 +217,7 @@ namespace NCEIData
                     scenario = dsin.Attributes.GetValue("Scenario").ToString().Trim();
                     strlatitude = dsin.Attributes.GetValue("Latitude").ToString().Trim();
                     strlongitude = dsin.Attributes.GetValue("Longitude").ToString().Trim();
-                    col10 = dsin.Attributes.GetValue("Time Unit").ToString().Trim();
+                    timeunit = dsin.Attributes.GetValue("Time Unit").ToString().Trim();
 
                     int totalNumValue = (int)dsin.numValues;
                     // A dataset with no values has no period: it is skipped.
@@ -245,17 +245,17 @@ namespace NCEIData
 
                     List<double> xy = new List<double>() { Convert.ToDouble(strlongitude), Convert.ToDouble(strlatitude) };
                     double[] dxy = xy.ToArray();
-                    double[] dxynew = new double[(dxy.Count() / 2)];
+                    double[] z = new double[(dxy.Count() / 2)];
                     // ReprojectPoints overwrites dxy in place, from WGS84 degrees to Web Mercator
                     // metres. That is why LonPrj and LatPrj below take dxy[0] and dxy[1].
-                    Reproject.ReprojectPoints(dxy, dxynew, srcproj, targetproj, 0, dxy.Length / 2);
+                    Reproject.ReprojectPoints(dxy, z, srcproj, targetproj, 0, dxy.Length / 2);
                     xy = null;
                     
                     fSWMM.WriteStatus("Reading attributes of " + stationname + ":" + constituent + "(" + numRow.ToString() + " of " + totalRow.ToString() + ")");
 
                     // Only hourly PREC and PEVT series are kept. All datasets are still counted in
                     // the status message and in MinDate/MaxDate.
-                    if (lstVars.Contains(constituent) && col10.Contains("Hour"))
+                    if (lstVars.Contains(constituent) && timeunit.Contains("Hour"))
                     {
                         clsStation cgage = new clsStation();
                         cgage.Station = stationname;
@@ -467,8 +467,8 @@ namespace NCEIData
 
                         List<double> xy = new List<double>() { Convert.ToDouble(clstation.Longitude), Convert.ToDouble(clstation.Latitude) };
                         double[] dxy = xy.ToArray();
-                        double[] dxynew = new double[(dxy.Count() / 2)];
-                        Reproject.ReprojectPoints(dxy, dxynew, srcproj, targetproj, 0, dxy.Length / 2);
+                        double[] z = new double[(dxy.Count() / 2)];
+                        Reproject.ReprojectPoints(dxy, z, srcproj, targetproj, 0, dxy.Length / 2);
                         xy = null;
                         staX = dxy[0];
                         staY = dxy[1];

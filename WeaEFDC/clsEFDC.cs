@@ -146,11 +146,11 @@ namespace WeaEFDC
                     Lon = (ts.Attributes.GetValue("Longitude", null)).ToString().Trim();
                     TimeUnit = (ts.Attributes.GetValue("Time Unit", null)).ToString().Trim();
 
-                    int k = (int)ts.numValues;
+                    int numValues = (int)ts.numValues;
                     // A dataset with no values has no period: it is skipped.
-                    if (k == 0) continue;
+                    if (numValues == 0) continue;
                     BegDate = DateTime.FromOADate(ts.Dates.Values[0]);
-                    EndDate = DateTime.FromOADate(ts.Dates.Values[k - 1]);
+                    EndDate = DateTime.FromOADate(ts.Dates.Values[numValues - 1]);
 
 
                     // Clears the loaded values once the dates have been read; only the attributes
@@ -269,7 +269,7 @@ namespace WeaEFDC
             Dictionary<string, string> dictStation;
 
             int nAll, j;
-            int allStaDSN;
+            int dsn;
             string Var, Station;
             CPoint thisPoint;
 
@@ -282,7 +282,7 @@ namespace WeaEFDC
                 foreach (KeyValuePair<int, CPoint> kv in BasinCentroid)
                 {
                     j++;
-                    allStaDSN = 0;
+                    dsn = 0;
                     int subid = kv.Key;
                     thisPoint = kv.Value;
                     dictStation = new Dictionary<string, string>();
@@ -291,18 +291,18 @@ namespace WeaEFDC
 
                     foreach (string varName in EFDCVars)
                     {
-                        allStaDSN = AssignMetStationVar(varName, thisPoint);
+                        dsn = AssignMetStationVar(varName, thisPoint);
 
                         // DSN 0 signals that no station was found, so the variable is left out of
                         // dictStation and later writes as null in the row.
-                        if (allStaDSN > 0)
+                        if (dsn > 0)
                         {
                             clsStation thisStation = new clsStation();
-                            thisStation = GetStationInfo(varName, allStaDSN);
+                            thisStation = GetStationInfo(varName, dsn);
                             Station = thisStation.Station;
 
                             // Add throws if EFDCVars lists the same variable twice.
-                            dictStation.Add(varName, Station + ":" + allStaDSN.ToString());
+                            dictStation.Add(varName, Station + ":" + dsn.ToString());
 
                             thisStation = null;
                         }
@@ -357,8 +357,8 @@ namespace WeaEFDC
             // Sentinel larger than any squared-free planar distance in Web Mercator metres, so the
             // first candidate always wins.
             double minDist = 9999999999999;
-            int allStaDsn = 0;
-            string allSta = string.Empty;
+            int selDSN = 0;
+            string selSTA = string.Empty;
             double thisDist = 0.0;
             string thisSta = string.Empty;
             double cx, cy;
@@ -407,8 +407,8 @@ namespace WeaEFDC
                         if (thisDist < minDist)
                         {
                             minDist = thisDist;
-                            allStaDsn = DSN;
-                            allSta = thisSta;
+                            selDSN = DSN;
+                            selSTA = thisSta;
                         }
                         thisStation = null;
                     }
@@ -420,7 +420,7 @@ namespace WeaEFDC
                     errmsg = "There are no stations for " + svar + " in " + wdmfilename + ".";
                     errmsg = errmsg + crlf + "Or period of record is not within simulation period!";
                     WriteMessage("Error!", errmsg);
-                    allStaDsn = 0;
+                    selDSN = 0;
                 }
 
             }
@@ -428,10 +428,10 @@ namespace WeaEFDC
             {
                 // Any failure yields 0, which callers read as "no station found" for this
                 // variable.
-                allStaDsn = 0;
+                selDSN = 0;
             }
 
-            return allStaDsn;
+            return selDSN;
         }
 
 
