@@ -111,8 +111,8 @@ namespace NCEIData
                 // Add then throws, and the method returns false.
                 for (int i = 0; i < dictPoints.Count; i++)
                 {
-                    CPoint cpt = dictPoints.Values.ElementAt(i) as CPoint;
-                    BasinCentroid.Add(Convert.ToInt32(i + 1), cpt);
+                    CPoint cpt = dictPoints.Values.ElementAt(i);
+                    BasinCentroid.Add(i + 1, cpt);
                     cpt = null;
                 }
             }
@@ -219,7 +219,7 @@ namespace NCEIData
                     strlongitude = dsin.Attributes.GetValue("Longitude").ToString().Trim();
                     timeunit = dsin.Attributes.GetValue("Time Unit").ToString().Trim();
 
-                    int totalNumValue = (int)dsin.numValues;
+                    int totalNumValue = dsin.numValues;
                     // A dataset with no values has no period: it is skipped.
                     if (totalNumValue == 0)
                         continue;
@@ -243,13 +243,11 @@ namespace NCEIData
                     // free memory
                     dsin.Clear();
 
-                    List<double> xy = new List<double>() { Convert.ToDouble(strlongitude), Convert.ToDouble(strlatitude) };
-                    double[] dxy = xy.ToArray();
-                    double[] z = new double[(dxy.Count() / 2)];
+                    double[] dxy = { Convert.ToDouble(strlongitude), Convert.ToDouble(strlatitude) };
+                    double[] z = new double[dxy.Length / 2];
                     // ReprojectPoints overwrites dxy in place, from WGS84 degrees to Web Mercator
                     // metres. That is why LonPrj and LatPrj below take dxy[0] and dxy[1].
                     Reproject.ReprojectPoints(dxy, z, srcproj, targetproj, 0, dxy.Length / 2);
-                    xy = null;
                     
                     fSWMM.WriteStatus("Reading attributes of " + stationname + ":" + constituent + "(" + numRow.ToString() + " of " + totalRow.ToString() + ")");
 
@@ -312,7 +310,7 @@ namespace NCEIData
             DateTime enddt;
 
             List<string> lstSDSN = new List<string>();
-            SortedDictionary<int, clsStation> dictStation = new SortedDictionary<int, clsStation>();
+            SortedDictionary<int, clsStation> dictStation;
 
             if (!dictGages.ContainsKey(svar))
                 return lstSDSN;
@@ -321,7 +319,7 @@ namespace NCEIData
             foreach (KeyValuePair<int, clsStation> kv in dictStation)
             {
                 dsn = kv.Key;
-                sta = kv.Value.Station.ToString();
+                sta = kv.Value.Station;
                 begdt = kv.Value.BegDate;
                 enddt = kv.Value.EndDate;
                 // A station qualifies only if its record covers the whole simulation period: it
@@ -360,7 +358,7 @@ namespace NCEIData
                     int basin = kv.Key;
                     string station;
 
-                    CPoint cpt = kv.Value as CPoint;
+                    CPoint cpt = kv.Value;
                     dictStations = new Dictionary<string, string>();
 
                     fSWMM.WriteStatus("Assigning met stations to selected location " + basin.ToString() + "(" + counter.ToString() + " of " + basinCount.ToString() + ")");
@@ -374,8 +372,7 @@ namespace NCEIData
                         if ((dsn = AssignMetStationVar(itmvar, cpt)) > 0)
                         {
 
-                            clsStation clstation = new clsStation();
-                            clstation = GetStationInfo(itmvar, dsn);
+                            clsStation clstation = GetStationInfo(itmvar, dsn);
                             station = clstation.Station;
                             dictStations.Add(itmvar, station + ":" + dsn.ToString());
                             clstation = null;
@@ -429,13 +426,12 @@ namespace NCEIData
         {
             Debug.WriteLine("Entering AssignMetStationVar");
             
-            List<string> lstSDSN = new List<string>();
+            List<string> lstSDSN;
 
             // This starts above any realistic Web Mercator distance, so the first candidate always
             // becomes the current nearest.
             double dmin = 9999999999999;
             int selDSN = 0;
-            string selSTA = string.Empty;
 
             double dist = 0;
             string sta = string.Empty;
@@ -458,18 +454,15 @@ namespace NCEIData
 
                         Debug.WriteLine("svar=" + svar + ", sta=" + sta + ", dsn=" + dsnum.ToString());
                         
-                        clsStation clstation = new clsStation();
-                        clstation = GetStationInfo(svar, dsnum);
+                        clsStation clstation = GetStationInfo(svar, dsnum);
 
                         // reproject coordinate to targetprojection (SWMM MAP projection)
                         ProjectionInfo srcproj = KnownCoordinateSystems.Geographic.World.WGS1984; //map projection
                         ProjectionInfo targetproj = KnownCoordinateSystems.Projected.World.WebMercator;
 
-                        List<double> xy = new List<double>() { Convert.ToDouble(clstation.Longitude), Convert.ToDouble(clstation.Latitude) };
-                        double[] dxy = xy.ToArray();
-                        double[] z = new double[(dxy.Count() / 2)];
+                        double[] dxy = { Convert.ToDouble(clstation.Longitude), Convert.ToDouble(clstation.Latitude) };
+                        double[] z = new double[dxy.Length / 2];
                         Reproject.ReprojectPoints(dxy, z, srcproj, targetproj, 0, dxy.Length / 2);
-                        xy = null;
                         staX = dxy[0];
                         staY = dxy[1];
 
@@ -484,7 +477,6 @@ namespace NCEIData
                         {
                             dmin = dist;
                             selDSN = dsnum;
-                            selSTA = sta;
                         }
                         clstation = null;
                     }
@@ -515,8 +507,8 @@ namespace NCEIData
         /// <returns></returns>
         private clsStation GetStationInfo(string svar, int dsnum)
         {
-            SortedDictionary<int, clsStation> dictStation = new SortedDictionary<int, clsStation>();
-            clsStation selClsStation = new clsStation();
+            SortedDictionary<int, clsStation> dictStation;
+            clsStation selClsStation;
             try
             {
                 dictGages.TryGetValue(svar, out dictStation);

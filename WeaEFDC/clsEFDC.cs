@@ -4,7 +4,6 @@ using System.Data;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Linq.Expressions;
 using System.Windows.Forms;
 using atcData;
 using atcWDM;
@@ -92,7 +91,7 @@ namespace WeaEFDC
                     CPoint thisPoint = dictPoints.Values.ElementAt(k);
                     // Keys are 1-based positions in dictPoints enumeration order and become the
                     // Location value written to MetTable.
-                    BasinCentroid.Add(Convert.ToInt32(k + 1), thisPoint);
+                    BasinCentroid.Add(k + 1, thisPoint);
                     thisPoint = null;
                 }
             }
@@ -146,7 +145,7 @@ namespace WeaEFDC
                     Lon = (ts.Attributes.GetValue("Longitude", null)).ToString().Trim();
                     TimeUnit = (ts.Attributes.GetValue("Time Unit", null)).ToString().Trim();
 
-                    int numValues = (int)ts.numValues;
+                    int numValues = ts.numValues;
                     // A dataset with no values has no period: it is skipped.
                     if (numValues == 0) continue;
                     BegDate = DateTime.FromOADate(ts.Dates.Values[0]);
@@ -163,16 +162,13 @@ namespace WeaEFDC
                     // The first dataset sets MaxDate, which then keeps the earliest end date seen.
                     if (MaxDate == DateTime.MinValue || (DateTime.Compare(EndDate, MaxDate)) <= 0) MaxDate = EndDate;
 
-                    List<double> xy = new List<double> { Convert.ToDouble(Lon), Convert.ToDouble(Lat) };
-                    double[] points = xy.ToArray();
-                    Double[] z = new Double[points.Count() / 2];
+                    double[] points = { Convert.ToDouble(Lon), Convert.ToDouble(Lat) };
+                    double[] z = new double[points.Length / 2];
 
                     // Reprojects in place: points holds degrees as (lon, lat) before the call and
                     // Web Mercator metres (x, y) after it. z is a zero elevation per point, so its
                     // length is points.Length / 2, which is 1 here.
                     Reproject.ReprojectPoints(points, z, projFrom, projTo, 0, points.Length / 2);
-
-                    xy = null;
 
                     fEFDC.WriteStatus("Reading attributes of " + Station + ":" + Constituent + "(" + j.ToString() + " of " + allNum.ToString() + ")");
 
@@ -236,7 +232,7 @@ namespace WeaEFDC
 
             List<string> lKeyVals = new List<string>();
 
-            SortedDictionary<int, clsStation> dictDSN = new SortedDictionary<int, clsStation>();
+            SortedDictionary<int, clsStation> dictDSN;
 
             // Returns an empty list for a variable with no hourly datasets; callers treat this the
             // same as no station covering the period.
@@ -247,7 +243,7 @@ namespace WeaEFDC
             foreach (KeyValuePair<int, clsStation> kv in dictDSN)
             {
                 DSN = kv.Key;
-                Station = kv.Value.Station.ToString();
+                Station = kv.Value.Station;
                 BegDate = kv.Value.BegDate;
                 EndDate = kv.Value.EndDate;
 
@@ -270,7 +266,7 @@ namespace WeaEFDC
 
             int nAll, j;
             int dsn;
-            string Var, Station;
+            string Station;
             CPoint thisPoint;
 
 
@@ -297,8 +293,7 @@ namespace WeaEFDC
                         // dictStation and later writes as null in the row.
                         if (dsn > 0)
                         {
-                            clsStation thisStation = new clsStation();
-                            thisStation = GetStationInfo(varName, dsn);
+                            clsStation thisStation = GetStationInfo(varName, dsn);
                             Station = thisStation.Station;
 
                             // Add throws if EFDCVars lists the same variable twice.
@@ -358,7 +353,6 @@ namespace WeaEFDC
             // first candidate always wins.
             double minDist = 9999999999999;
             int selDSN = 0;
-            string selSTA = string.Empty;
             double thisDist = 0.0;
             string thisSta = string.Empty;
             double cx, cy;
@@ -367,14 +361,13 @@ namespace WeaEFDC
 
             try
             {
-                List<string> keyVals = new List<string>();
-                keyVals = GetListOfVarsDSN(svar);
+                List<string> keyVals = GetListOfVarsDSN(svar);
 
                 if (keyVals.Count > 0)
                 {
                     foreach (string key in keyVals)
                     {
-                        String[] words = key.Split(':');
+                        string[] words = key.Split(':');
                         int DSN = Convert.ToInt32(words[1]);
                         thisSta = words[0];
 
@@ -387,13 +380,10 @@ namespace WeaEFDC
 
                         // Recomputes the projected point from the stored degrees, giving the same
                         // values as LonPrj and LatPrj set during reading.
-                        List<double> xy = new List<double> { Convert.ToDouble(thisStation.Longitude), Convert.ToDouble(thisStation.Latitude) };
-                        double[] points = xy.ToArray();
-                        Double[] z = new Double[points.Count() / 2];
+                        double[] points = { Convert.ToDouble(thisStation.Longitude), Convert.ToDouble(thisStation.Latitude) };
+                        double[] z = new double[points.Length / 2];
 
                         Reproject.ReprojectPoints(points, z, projFrom, projTo, 0, points.Length / 2);
-
-                        xy = null;
 
                         cx = points[0];
                         cy = points[1];
@@ -408,7 +398,6 @@ namespace WeaEFDC
                         {
                             minDist = thisDist;
                             selDSN = DSN;
-                            selSTA = thisSta;
                         }
                         thisStation = null;
                     }
@@ -437,8 +426,8 @@ namespace WeaEFDC
 
         private clsStation GetStationInfo(string svar, int dsnum)
         {
-            SortedDictionary<int, clsStation> dictDSN = new SortedDictionary<int, clsStation>();
-            clsStation thisStation = new clsStation();
+            SortedDictionary<int, clsStation> dictDSN;
+            clsStation thisStation;
 
             try
             {
